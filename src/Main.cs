@@ -1,5 +1,6 @@
+using BecomeAdPlugin;
+using BecomeAds;
 using itg;
-using MaskData;
 using SA.Common.Pattern;
 using com.adjust.sdk;
 using System;
@@ -166,7 +167,7 @@ public class Main : MonoSingleton<Main>
 	private void Start()
 	{
 		BC21ADLib.Init(BC21ADLib.Domain._7DAY, BC21ADLib.Orientation.portrait, new Vector2(720f, 1280f), true, true, mSystemLanguage);
-		Singleton<BecomeAdPlugin>.Instance.initAd(BecomeAdPlugin.DOMAIN_7DAY, mSystemLanguage);
+		Singleton<BecomeAdPlugin.BecomeAdPlugin>.Instance.initAd(BecomeAdPlugin.BecomeAdPlugin.DOMAIN_7DAY, mSystemLanguage);
 		onFadeIn = fadeIn;
 		onFadeOut = fadeOut;
 		titleBar.SetActive(false);
@@ -267,12 +268,14 @@ public class Main : MonoSingleton<Main>
 		Singleton<BecomeInappManager>.Instance.Init();
 		BecomeInappManager.PurchaseSucceedEvent += OnPurchaseSucceed;
 		BecomeOfferwallAds.Event_OfferwallSuccess += OfferwallSuccess;
+		MonoSingleton<Day7GlobalVideoAdManager>.Instance.Day7VideoAdFinished += Event_VideoAdFinished;
 	}
 
 	private void OnDisable()
 	{
 		BecomeInappManager.PurchaseSucceedEvent -= OnPurchaseSucceed;
 		BecomeOfferwallAds.Event_OfferwallSuccess -= OfferwallSuccess;
+		MonoSingleton<Day7GlobalVideoAdManager>.Instance.Day7VideoAdFinished -= Event_VideoAdFinished;
 	}
 
 	private void OfferwallSuccess(int _point)
@@ -377,7 +380,7 @@ public class Main : MonoSingleton<Main>
 				{
 					MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(MonoSingleton<PlayerPrefsManager>.Instance.AD_NOT_SHOW, true);
 				}
-				Singleton<BecomeAdPlugin>.Instance.setAdFree();
+				Singleton<BecomeAdPlugin.BecomeAdPlugin>.Instance.setAdFree();
 				MonoSingleton<Day7GlobalAdManager>.Instance.SetGlobalAdFree();
 			}
 			if (OnGoldTextChange != null)

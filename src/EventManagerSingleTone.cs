@@ -1,0 +1,6 @@
+public class EventManagerSingleTone<T> : iGoSingleTone<T> where T : EventManager
+{
+    protected virtual void OnDisable()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Saebom : MonoBehaviour
+{
+    public static bool mMagicClothesFlag = false;
+}
