@@ -322,8 +322,11 @@ public class Main : MonoSingleton<Main>
 			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsGold(300);
 			MonoSingleton<Main>.Instance.titleBar.GetComponent<TitleView>().viewGoldUI();
 			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(text, true);
-			heartEventEvent.checkBtn();
-			heartEventEvent.setHeart();
+			if (!object.Equals(heartEventEvent, null))
+			{
+				heartEventEvent.checkBtn();
+				heartEventEvent.setHeart();
+			}
 			if (!object.Equals(MonoSingleton<Main>.Instance.buyHeartEvent, null))
 			{
 				MonoSingleton<Main>.Instance.buyHeartEvent.setHeart();
@@ -444,8 +447,11 @@ public class Main : MonoSingleton<Main>
 			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsGold(300);
 			MonoSingleton<Main>.Instance.titleBar.GetComponent<TitleView>().viewGoldUI();
 			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(text, true);
-			heartEventEvent.checkBtn();
-			heartEventEvent.setHeart();
+			if (!object.Equals(heartEventEvent, null))
+			{
+				heartEventEvent.checkBtn();
+				heartEventEvent.setHeart();
+			}
 		}
 	}
 
@@ -458,8 +464,11 @@ public class Main : MonoSingleton<Main>
 			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsGold(300);
 			MonoSingleton<Main>.Instance.titleBar.GetComponent<TitleView>().viewGoldUI();
 			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(text, true);
-			heartEventEvent.checkBtn();
-			heartEventEvent.setHeart();
+			if (!object.Equals(heartEventEvent, null))
+			{
+				heartEventEvent.checkBtn();
+				heartEventEvent.setHeart();
+			}
 		}
 	}
 
@@ -772,11 +781,11 @@ public class Main : MonoSingleton<Main>
 			UnityEngine.Debug.LogError("Failed Result:" + packet);
 			return;
 		}
-		JSONObject jSONObject2 = jSONObject["Item"][0];
 		MonoSingleton<WWWNetwork>.Instance.MsgCode = int.Parse(MonoSingleton<WWWNetwork>.Instance.GetJsonField(jSONObject, "msgcode"));
 		MonoSingleton<WWWNetwork>.Instance.Msg = MonoSingleton<WWWNetwork>.Instance.GetJsonField(jSONObject, "msg");
 		if (MonoSingleton<WWWNetwork>.Instance.MsgCode == 10000)
 		{
+			JSONObject jSONObject2 = jSONObject["Item"][0];
 			string str = jSONObject2["servertime"].str;
 			serverTime = str;
 			InvokeRepeating("serverTimeClock", 0f, 1f);
