@@ -219,7 +219,7 @@ public class Main : MonoSingleton<Main>
 				if (popup.popupStack.Count > 0)
 				{
 					UnityEngine.Debug.LogWarning("PopUp BackPress");
-					popup.ClosPopUP(false);
+					popup.ClosPopUP();
 					return;
 				}
 				if (mCur_scene == SCENELIST.scene_intro_main)
@@ -235,16 +235,16 @@ public class Main : MonoSingleton<Main>
 				}
 				else if (MagicTest_Event.mMagicTestFlag)
 				{
-					string message = Localization.Get("GIVE_UP_LEAVE_LINES", true);
+					string message = Localization.Get("GIVE_UP_LEAVE_LINES");
 					iGoSingleTone<Popup>.Instance.OpenPopUP("notice", message, magicTestPopupCallBack, null, true);
 				}
 				else if (Home_Event.mDateStartFlag && mCur_scene == SCENELIST.scene_date_map)
 				{
-					MonoSingleton<Main>.Instance.onFindScene(SCENELIST.scene_home, true, 0.5f);
+					MonoSingleton<Main>.Instance.onFindScene(SCENELIST.scene_home, true);
 				}
 				else if (Home_Event.mDateStartFlag && mCur_scene != SCENELIST.scene_date_story)
 				{
-					string message2 = Localization.Get("REALLY_GIVE_UP_ASK", true);
+					string message2 = Localization.Get("REALLY_GIVE_UP_ASK");
 					iGoSingleTone<Popup>.Instance.OpenPopUP("notice", message2, iGoSingleTone<Home_Event>.Instance.dateXCallBack, null, true);
 				}
 				else if (mSceneStack.Count > 0)
@@ -290,9 +290,9 @@ public class Main : MonoSingleton<Main>
 		{
 			MonoSingleton<Main>.Instance.heartEventEvent.setHeart();
 		}
-		string format = string.Format("[1a2e45]{0}[-]", Localization.Get("GET_HEART", true));
+		string format = string.Format("[1a2e45]{0}[-]", Localization.Get("GET_HEART"));
 		string message = string.Format(format, _point);
-		iGoSingleTone<Popup>.Instance.OpenPopUP("notice", message, null, null, false);
+		iGoSingleTone<Popup>.Instance.OpenPopUP("notice", message);
 	}
 
 	private void VideoAdsComplate()
@@ -307,9 +307,9 @@ public class Main : MonoSingleton<Main>
 		{
 			MonoSingleton<Main>.Instance.heartEventEvent.setHeart();
 		}
-		string format = string.Format("[1a2e45]{0}[-]", Localization.Get("GET_HEART", true));
+		string format = string.Format("[1a2e45]{0}[-]", Localization.Get("GET_HEART"));
 		string message = string.Format(format, 300);
-		iGoSingleTone<Popup>.Instance.OpenPopUP("notice", message, null, null, false);
+		iGoSingleTone<Popup>.Instance.OpenPopUP("notice", message);
 	}
 
 	private void EventSucceed_Twitter()
@@ -335,14 +335,14 @@ public class Main : MonoSingleton<Main>
 			{
 				MonoSingleton<Main>.Instance.heartEventEvent.setHeart();
 			}
-			string format = string.Format("[1a2e45]{0}[-]", Localization.Get("GET_HEART", true));
+			string format = string.Format("[1a2e45]{0}[-]", Localization.Get("GET_HEART"));
 			string message = string.Format(format, 300);
-			iGoSingleTone<Popup>.Instance.OpenPopUP("notice", message, null, null, false);
+			iGoSingleTone<Popup>.Instance.OpenPopUP("notice", message);
 		}
 		else
 		{
-			string format2 = string.Format("[1a2e45]{0}[-]", Localization.Get("GET_HEART_FAIL", true));
-			iGoSingleTone<Popup>.Instance.OpenPopUP("notice", format2, null, null, false);
+			string format2 = string.Format("[1a2e45]{0}[-]", Localization.Get("GET_HEART_FAIL"));
+			iGoSingleTone<Popup>.Instance.OpenPopUP("notice", format2);
 		}
 	}
 
@@ -775,7 +775,7 @@ public class Main : MonoSingleton<Main>
 	/// </summary>
 	public void bindServerTime(string packet)
 	{
-		JSONObject jSONObject = new JSONObject(packet, -2, false, false);
+		JSONObject jSONObject = new JSONObject(packet);
 		if (jSONObject == null)
 		{
 			UnityEngine.Debug.LogError("Failed Result:" + packet);

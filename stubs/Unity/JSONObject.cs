@@ -5,11 +5,7 @@ public class JSONObject
 {
     JsonElement mElement;
 
-    public JSONObject(string text) : this(text, -2, false, false)
-    {
-    }
-
-    public JSONObject(string text, int maxDepth, bool storeExcessLevels, bool strict)
+    public JSONObject(string text)
     {
         try
         {

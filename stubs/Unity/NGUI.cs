@@ -38,9 +38,7 @@ public static class Localization
 
     public static string language { get; set; } = "TW";
 
-    public static string Get(string key) => Get(key, true);
-
-    public static string Get(string key, bool warnIfMissing)
+    public static string Get(string key)
     {
         mRows = mRows ?? ((TextAsset)Resources.Load("Localization")).text.Split('\n').Select(l => l.TrimEnd('\r').Split(',')).ToArray();
         int column = Array.IndexOf(mRows[0], language);
