@@ -133,7 +133,7 @@ public class Main : MonoSingleton<Main>
 
 	private void Awake()
 	{
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		QualitySettings.vSyncCount = 0;
 		Application.targetFrameRate = 60;
 		if (!serverTimeFlag)
