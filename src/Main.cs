@@ -531,8 +531,7 @@ public class Main : MonoSingleton<Main>
 		// no navigation happens.
 		while (mSceneStack.Count > 0)
 		{
-			Dictionary<SCENELIST, bool> dictionary = mSceneStack.Peek();
-			if (dictionary.ContainsKey(cur_scene))
+			if (mSceneStack.Peek().ContainsKey(cur_scene))
 			{
 				mPopFlag = true;
 				mSceneStack.Pop();
@@ -571,24 +570,11 @@ public class Main : MonoSingleton<Main>
 	private IEnumerator onBackPressed()
 	{
 		mBtnClickOff = true;
-		Dictionary<SCENELIST, bool> mSceneTemp = mSceneStack.Pop();
-		Dictionary<SCENELIST, bool>.Enumerator enumerator = mSceneTemp.GetEnumerator();
-		try
+		// Each entry is built with exactly one key, so only the first pair is read.
+		foreach (KeyValuePair<SCENELIST, bool> dic in mSceneStack.Pop())
 		{
-			// Each entry is built with exactly one key, so only the first pair is read.
-			if (enumerator.MoveNext())
-			{
-				KeyValuePair<SCENELIST, bool> dic = enumerator.Current;
-				onNextScene(dic.Key, dic.Value);
-			}
-		}
-		finally
-		{
-			IDisposable disposable = enumerator as IDisposable;
-			if (disposable != null)
-			{
-				disposable.Dispose();
-			}
+			onNextScene(dic.Key, dic.Value);
+			break;
 		}
 		mPopFlag = true;
 		// Waits one fade length before resetting the duration to 0.5, so a longer value set by
@@ -693,7 +679,7 @@ public class Main : MonoSingleton<Main>
 		}
 		TweenAlpha.Begin(tempObj, mFadeDuration, 0f, 0f).from = 1f;
 		yield return new WaitForSeconds(mFadeDuration);
-		if (!(obj != null))
+		if (obj == null)
 		{
 			tempObj.SetActive(false);
 		}
@@ -775,19 +761,17 @@ public class Main : MonoSingleton<Main>
 	/// </summary>
 	public void bindServerTime(string packet)
 	{
-		JSONObject jSONObject = new JSONObject(packet);
-		if (jSONObject == null)
+		JSONObject json = new JSONObject(packet);
+		if (json == null)
 		{
 			UnityEngine.Debug.LogError("Failed Result:" + packet);
 			return;
 		}
-		MonoSingleton<WWWNetwork>.Instance.MsgCode = int.Parse(MonoSingleton<WWWNetwork>.Instance.GetJsonField(jSONObject, "msgcode"));
-		MonoSingleton<WWWNetwork>.Instance.Msg = MonoSingleton<WWWNetwork>.Instance.GetJsonField(jSONObject, "msg");
+		MonoSingleton<WWWNetwork>.Instance.MsgCode = int.Parse(MonoSingleton<WWWNetwork>.Instance.GetJsonField(json, "msgcode"));
+		MonoSingleton<WWWNetwork>.Instance.Msg = MonoSingleton<WWWNetwork>.Instance.GetJsonField(json, "msg");
 		if (MonoSingleton<WWWNetwork>.Instance.MsgCode == 10000)
 		{
-			JSONObject jSONObject2 = jSONObject["Item"][0];
-			string str = jSONObject2["servertime"].str;
-			serverTime = str;
+			serverTime = json["Item"][0]["servertime"].str;
 			InvokeRepeating("serverTimeClock", 0f, 1f);
 		}
 	}
@@ -796,8 +780,7 @@ public class Main : MonoSingleton<Main>
 	{
 		// The text is parsed again on every tick. Example: "2020-01-01 23:59:59" becomes
 		// "2020-01-02 00:00:00".
-		DateTime dateTime = DateTime.Parse(serverTime).AddSeconds(1.0);
-		serverTime = dateTime.ToString("yyyy-MM-dd HH:mm:ss");
+		serverTime = DateTime.Parse(serverTime).AddSeconds(1.0).ToString("yyyy-MM-dd HH:mm:ss");
 	}
 
 	public void goldFailOpenOfferwall(bool bOK, object caller)
@@ -964,7 +947,7 @@ public class Main : MonoSingleton<Main>
 		string text = findAssetBundleName(spriteName, "illust_", 0);
 		if (text != null)
 		{
-			sprite = (findAssetBundle(0).LoadAsset(text, typeof(Sprite)) as Sprite);
+			sprite = findAssetBundle(0).LoadAsset(text, typeof(Sprite)) as Sprite;
 		}
 		return sprite;
 	}
@@ -975,7 +958,7 @@ public class Main : MonoSingleton<Main>
 		string text = findAssetBundleName(spriteName, "bg_", 1);
 		if (text != null)
 		{
-			sprite = (findAssetBundle(1).LoadAsset(text, typeof(Sprite)) as Sprite);
+			sprite = findAssetBundle(1).LoadAsset(text, typeof(Sprite)) as Sprite;
 		}
 		return sprite;
 	}
@@ -986,7 +969,7 @@ public class Main : MonoSingleton<Main>
 		string text = findAssetBundleName(spriteName, "minicut_", 2);
 		if (text != null)
 		{
-			sprite = (findAssetBundle(2).LoadAsset(text, typeof(Sprite)) as Sprite);
+			sprite = findAssetBundle(2).LoadAsset(text, typeof(Sprite)) as Sprite;
 		}
 		return sprite;
 	}
@@ -997,7 +980,7 @@ public class Main : MonoSingleton<Main>
 		string text = findAssetBundleName(audioName, "mp3", 3);
 		if (text != null)
 		{
-			audioClip = (findAssetBundle(3).LoadAsset(text, typeof(AudioClip)) as AudioClip);
+			audioClip = findAssetBundle(3).LoadAsset(text, typeof(AudioClip)) as AudioClip;
 		}
 		return audioClip;
 	}
@@ -1008,7 +991,7 @@ public class Main : MonoSingleton<Main>
 		string text = findAssetBundleName(spriteName, "share_", 4);
 		if (text != null)
 		{
-			sprite = (findAssetBundle(4).LoadAsset(text, typeof(Sprite)) as Sprite);
+			sprite = findAssetBundle(4).LoadAsset(text, typeof(Sprite)) as Sprite;
 		}
 		return sprite;
 	}
