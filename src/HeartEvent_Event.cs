@@ -18,7 +18,7 @@ public class HeartEvent_Event : EventManager
     /// <summary>
     /// static, so its value is shared by every instance.
     /// </summary>
-    static bool IsTwitterAuntifivated = false;
+    static bool IsTwitterAuthenticated = false;
     bool isPosting = false;
 
     void OnEnable()

@@ -199,8 +199,8 @@ public class Main : MonoSingleton<Main>
 			Vector3 position = mMainCamera.ScreenToWorldPoint(Input.mousePosition);
 			// The click particle is instantiated at every release and is never destroyed here, so
 			// its prefab has to handle its own cleanup.
-			GameObject gameObject = UnityEngine.Object.Instantiate(gObjClickParticle);
-			gameObject.transform.localPosition = position;
+			GameObject clickParticle = UnityEngine.Object.Instantiate(gObjClickParticle);
+			clickParticle.transform.localPosition = position;
 		}
 		// mBackPressed lets a UI back button go through the same path as the hardware Escape key.
 		// It is cleared first so one press is handled once.
@@ -244,8 +244,8 @@ public class Main : MonoSingleton<Main>
 				}
 				else if (Home_Event.mDateStartFlag && mCur_scene != SCENELIST.scene_date_story)
 				{
-					string message2 = Localization.Get("REALLY_GIVE_UP_ASK");
-					iGoSingleTone<Popup>.Instance.OpenPopUP("notice", message2, iGoSingleTone<Home_Event>.Instance.dateXCallBack, null, true);
+					string message = Localization.Get("REALLY_GIVE_UP_ASK");
+					iGoSingleTone<Popup>.Instance.OpenPopUP("notice", message, iGoSingleTone<Home_Event>.Instance.dateXCallBack, null, true);
 				}
 				else if (mSceneStack.Count > 0)
 				{
@@ -316,12 +316,12 @@ public class Main : MonoSingleton<Main>
 	{
 		// Suffix 1 marks the Twitter reward and suffix 0 marks the Facebook reward. Once the flag
 		// is set, the 300 hearts are not given again.
-		string text = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GOLD_EVENT, 1).ToString();
-		if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(text))
+		string eventKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GOLD_EVENT, 1).ToString();
+		if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(eventKey))
 		{
 			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsGold(300);
 			MonoSingleton<Main>.Instance.titleBar.GetComponent<TitleView>().viewGoldUI();
-			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(text, true);
+			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(eventKey, true);
 			if (!object.Equals(heartEventEvent, null))
 			{
 				heartEventEvent.checkBtn();
@@ -341,8 +341,8 @@ public class Main : MonoSingleton<Main>
 		}
 		else
 		{
-			string format2 = string.Format("[1a2e45]{0}[-]", Localization.Get("GET_HEART_FAIL"));
-			iGoSingleTone<Popup>.Instance.OpenPopUP("notice", format2);
+			string message = string.Format("[1a2e45]{0}[-]", Localization.Get("GET_HEART_FAIL"));
+			iGoSingleTone<Popup>.Instance.OpenPopUP("notice", message);
 		}
 	}
 
@@ -441,12 +441,12 @@ public class Main : MonoSingleton<Main>
 	private void EventSucceed_FaceBook(string response)
 	{
 		UnityEngine.Debug.LogError("[B21Plugin] 페이스북 보상");
-		string text = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GOLD_EVENT, 0).ToString();
-		if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(text))
+		string eventKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GOLD_EVENT, 0).ToString();
+		if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(eventKey))
 		{
 			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsGold(300);
 			MonoSingleton<Main>.Instance.titleBar.GetComponent<TitleView>().viewGoldUI();
-			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(text, true);
+			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(eventKey, true);
 			if (!object.Equals(heartEventEvent, null))
 			{
 				heartEventEvent.checkBtn();
@@ -458,12 +458,12 @@ public class Main : MonoSingleton<Main>
 	private void EventSucceed_Twitter(string response)
 	{
 		UnityEngine.Debug.LogError("[B21Plugin] 트위터 보상");
-		string text = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GOLD_EVENT, 1).ToString();
-		if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(text))
+		string eventKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GOLD_EVENT, 1).ToString();
+		if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(eventKey))
 		{
 			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsGold(300);
 			MonoSingleton<Main>.Instance.titleBar.GetComponent<TitleView>().viewGoldUI();
-			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(text, true);
+			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(eventKey, true);
 			if (!object.Equals(heartEventEvent, null))
 			{
 				heartEventEvent.checkBtn();
@@ -492,8 +492,8 @@ public class Main : MonoSingleton<Main>
 	{
 		if (bOK)
 		{
-			string text = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.MAGIC_TEST, MagicTest_Event.mEpisodeNo).ToString();
-			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(text, true);
+			string magicTestKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.MAGIC_TEST, MagicTest_Event.mEpisodeNo).ToString();
+			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(magicTestKey, true);
 			MagicTest_Event.mMagicTestFlag = false;
 			MagicTest_Event.mEpisodeNo = 0;
 			if (mCur_scene == SCENELIST.scene_magic_test)
@@ -884,33 +884,33 @@ public class Main : MonoSingleton<Main>
 	/// </summary>
 	private string findAssetBundleName(string objName, string findKey, int type)
 	{
-		string empty = string.Empty;
+		string bundleName = string.Empty;
 		switch (type)
 		{
 		case 0:
-			empty = "illust";
+			bundleName = "illust";
 			break;
 		case 1:
-			empty = "background";
+			bundleName = "background";
 			break;
 		case 2:
-			empty = "minicut";
+			bundleName = "minicut";
 			break;
 		case 3:
-			empty = "sound";
+			bundleName = "sound";
 			break;
 		case 4:
-			empty = "share";
+			bundleName = "share";
 			break;
 		}
-		string[] array = mAssetBundleNameTable[empty] as string[];
-		if (array != null)
+		string[] assetNames = mAssetBundleNameTable[bundleName] as string[];
+		if (assetNames != null)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < assetNames.Length; i++)
 			{
-				if (array[i].Contains(findKey) && array[i].Contains(objName))
+				if (assetNames[i].Contains(findKey) && assetNames[i].Contains(objName))
 				{
-					return array[i];
+					return assetNames[i];
 				}
 			}
 		}
@@ -919,35 +919,35 @@ public class Main : MonoSingleton<Main>
 
 	private AssetBundle findAssetBundle(int type)
 	{
-		string empty = string.Empty;
+		string bundleName = string.Empty;
 		switch (type)
 		{
 		case 0:
-			empty = "illust";
+			bundleName = "illust";
 			break;
 		case 1:
-			empty = "background";
+			bundleName = "background";
 			break;
 		case 2:
-			empty = "minicut";
+			bundleName = "minicut";
 			break;
 		case 3:
-			empty = "sound";
+			bundleName = "sound";
 			break;
 		case 4:
-			empty = "share";
+			bundleName = "share";
 			break;
 		}
-		return mAssetBundleTable[empty] as AssetBundle;
+		return mAssetBundleTable[bundleName] as AssetBundle;
 	}
 
 	public Sprite getIllustSprite(string spriteName)
 	{
 		Sprite sprite = null;
-		string text = findAssetBundleName(spriteName, "illust_", 0);
-		if (text != null)
+		string assetName = findAssetBundleName(spriteName, "illust_", 0);
+		if (assetName != null)
 		{
-			sprite = findAssetBundle(0).LoadAsset(text, typeof(Sprite)) as Sprite;
+			sprite = findAssetBundle(0).LoadAsset(assetName, typeof(Sprite)) as Sprite;
 		}
 		return sprite;
 	}
@@ -955,10 +955,10 @@ public class Main : MonoSingleton<Main>
 	public Sprite findBackground(string spriteName)
 	{
 		Sprite sprite = null;
-		string text = findAssetBundleName(spriteName, "bg_", 1);
-		if (text != null)
+		string assetName = findAssetBundleName(spriteName, "bg_", 1);
+		if (assetName != null)
 		{
-			sprite = findAssetBundle(1).LoadAsset(text, typeof(Sprite)) as Sprite;
+			sprite = findAssetBundle(1).LoadAsset(assetName, typeof(Sprite)) as Sprite;
 		}
 		return sprite;
 	}
@@ -966,10 +966,10 @@ public class Main : MonoSingleton<Main>
 	public Sprite findMinicut(string spriteName)
 	{
 		Sprite sprite = null;
-		string text = findAssetBundleName(spriteName, "minicut_", 2);
-		if (text != null)
+		string assetName = findAssetBundleName(spriteName, "minicut_", 2);
+		if (assetName != null)
 		{
-			sprite = findAssetBundle(2).LoadAsset(text, typeof(Sprite)) as Sprite;
+			sprite = findAssetBundle(2).LoadAsset(assetName, typeof(Sprite)) as Sprite;
 		}
 		return sprite;
 	}
@@ -977,10 +977,10 @@ public class Main : MonoSingleton<Main>
 	public AudioClip findAudioClip(string audioName)
 	{
 		AudioClip audioClip = null;
-		string text = findAssetBundleName(audioName, "mp3", 3);
-		if (text != null)
+		string assetName = findAssetBundleName(audioName, "mp3", 3);
+		if (assetName != null)
 		{
-			audioClip = findAssetBundle(3).LoadAsset(text, typeof(AudioClip)) as AudioClip;
+			audioClip = findAssetBundle(3).LoadAsset(assetName, typeof(AudioClip)) as AudioClip;
 		}
 		return audioClip;
 	}
@@ -988,19 +988,19 @@ public class Main : MonoSingleton<Main>
 	public Sprite findShareImg(string spriteName)
 	{
 		Sprite sprite = null;
-		string text = findAssetBundleName(spriteName, "share_", 4);
-		if (text != null)
+		string assetName = findAssetBundleName(spriteName, "share_", 4);
+		if (assetName != null)
 		{
-			sprite = findAssetBundle(4).LoadAsset(text, typeof(Sprite)) as Sprite;
+			sprite = findAssetBundle(4).LoadAsset(assetName, typeof(Sprite)) as Sprite;
 		}
 		return sprite;
 	}
 
 	public bool EquipItemCotains(int _type, int _itemNo)
 	{
-		string text = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM_ON, _type).ToString();
-		int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(text);
-		if (_itemNo.Equals(prefsInt))
+		string itemKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM_ON, _type).ToString();
+		int equipItemNo = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(itemKey);
+		if (_itemNo.Equals(equipItemNo))
 		{
 			return true;
 		}
